@@ -48,7 +48,7 @@ namespace UNotepad_Setup
                 //-path="相対パス"
                 if (Regex.IsMatch(cArgSt,Regex.Escape("-path="), RegexOptions.IgnoreCase))
                 {
-                    InstallPath = cArgSt.Replace("-path=", "");
+                    InstallPath = Regex.Replace(cArgSt, Regex.Escape("-path="), "", RegexOptions.IgnoreCase);
                 }
                 else
                 {
@@ -126,9 +126,17 @@ namespace UNotepad_Setup
             Close();
         }
 
-        private void ButtonOK_Click(object sender, RoutedEventArgs e)
+        private async void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
-            Install();
+            try
+            {
+                await Install();
+            }
+            catch (Exception ex)
+            {
+                Log(ex.Message);
+                ButtonOK.IsEnabled = true;
+            }
         }
     }
 }
