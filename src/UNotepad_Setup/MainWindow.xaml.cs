@@ -43,7 +43,7 @@ namespace UNotepad_Setup
             // コマンドライン引数が存在するとき
             if(cArg.Length > 1)
             {
-                string cArgSt = cArg[1].ToString();
+                string cArgSt = cArg[1];
                 // 引数
                 //-path="相対パス"
                 if (Regex.IsMatch(cArgSt,Regex.Escape("-path="), RegexOptions.IgnoreCase))
